@@ -12,16 +12,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// An axis-aligned box: center relative to the object's position, and size.
+    /// An axis-aligned box of that size around the object's position.
     /// </summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
         public bool isTrigger;
 
-        internal float Min(int axis) => transform.position[axis] + center[axis] - size[axis] / 2;
-        internal float Max(int axis) => transform.position[axis] + center[axis] + size[axis] / 2;
+        internal float Min(int axis) => transform.position[axis] - size[axis] / 2;
+        internal float Max(int axis) => transform.position[axis] + size[axis] / 2;
     }
 
     public class Collision

@@ -1,0 +1,197 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// A scripted session, seeded so it always plays the same: from the main menu through every job of
+/// the game to a quit from the game-over scene, printing what the game shows after each step.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        UnityEngine.Random.InitState(7);
+        Scenes.Register();
+        Scenes.Load(0);
+        Show("Main menu");
+        Scenes.Menu.PlayGame();
+        Scenes.Play(0.04f);
+        Show("Play");
+
+        Walk(0, 1, 0.5f, "Walk forward 0.5 s");
+        Walk(1, 1, 0.5f, "Walk diagonally 0.5 s");
+        Walk(-1, -1, 0.5f, "Walk diagonally back");
+        Walk(0, -1, 0.5f, "Walk back");
+        Look("Mouse X", 1, 0.2f, "Turn right");
+        Look("Mouse X", -1, 0.2f, "Turn back");
+        Look("Mouse Y", 1, 0.4f, "Look down past the limit");
+        Look("Mouse Y", -1, 0.36f, "Look level again");
+        Scenes.Tap(KeyCode.Space);
+        Show("Jump on the ground, velocity " + Scenes.Player.GetComponent<Rigidbody>().velocity);
+        Input.Press(KeyCode.LeftControl);
+        Input.Press(KeyCode.W);
+        Walk(0, 1, 0.5f, "Sprint (Ctrl+W) 0.5 s");
+        Input.Release(KeyCode.LeftControl);
+        Input.Release(KeyCode.W);
+        Walk(0, -1, 1f, "Walk back 1 s");
+        Input.Press(KeyCode.Mouse1);
+        Scenes.Play(0.5f);
+        Show("Aim 0.5 s");
+        Input.Release(KeyCode.Mouse1);
+        Scenes.Play(0.5f);
+        Show("Stop aiming");
+
+        while (Zombies().Length == 0) { Scenes.Play(0.02f); }
+        Scenes.Tap(KeyCode.Mouse0);
+        Show("Pistol: one click at the zombie ahead");
+        Input.Press(KeyCode.Mouse0);
+        Scenes.Play(0.3f);
+        Input.Release(KeyCode.Mouse0);
+        Scenes.Play(0.02f);
+        Show("Pistol: button held 0.3 s, one shot");
+        Scenes.Tap(KeyCode.R);
+        Show("Reload");
+        Scenes.Tap(KeyCode.Tab);
+        Show("Tab: grenade slot");
+        Scenes.Tap(KeyCode.Tab);
+        Show("Tab: pistol");
+
+        Fight(() => enemyTracker.wave == 2);
+        Show("Wave 1 cleared");
+
+        Walk(0, -1, 0.75f, "Into the pistol shop");
+        Scenes.Tap(KeyCode.F);
+        Show("F: refill the pistol");
+        Walk(0, -1, 1f, "Into the rifle shop");
+        Scenes.Tap(KeyCode.F);
+        Show("F: buy the rifle");
+        Walk(0, 1, 1.75f, "Out of the shops");
+
+        while (Scenes.Actions.playerHealth == 100) { Scenes.Play(0.02f); }
+        float hitTime = Time.time;
+        Show("A zombie reaches the player");
+        GameObject biter = Zombies().OrderBy(zombie => zombie.transform.position.z).First();
+        Fight(() => !GameObject.scene.Contains(biter));
+        Show("It is shot down");
+        Fight(() => Time.time >= hitTime + 5.4f);
+        Show("5.4 s after the hit: regenerating");
+        Fight(() => Time.time >= hitTime + 6f);
+        Show("6 s after the hit");
+
+        Scenes.Tap(KeyCode.Tab);
+        while (Zombies().All(zombie => zombie.transform.position.z > 7)) { Scenes.Play(0.02f); }
+        Scenes.Tap(KeyCode.Mouse0);
+        Show("Throw a grenade, zombies at " + string.Join(", ", Zombies().Select(zombie => zombie.transform.position.z.ToString("F1"))));
+        Scenes.Play(2f);
+        Show("2 s: explosion, " + GameObject.scene.Count(o => o.name == "Explosion(Clone)") + " in the scene");
+        Scenes.Play(0.5f);
+        Show("2.5 s: grenade gone, " + GameObject.scene.Count(o => o.name == "Thrown Grenade(Clone)") + " left");
+        Scenes.Tap(KeyCode.Tab);
+
+        while (Score() < 3000)
+        {
+            int wave = enemyTracker.wave;
+            Fight(() => enemyTracker.wave > wave || Score() >= 3000);
+            Show("Fighting");
+        }
+        Walk(0, -1, 1.75f, "Into the rifle shop");
+        Scenes.Tap(KeyCode.F);
+        Show("F: buy the rifle");
+        Walk(0, 1, 1.75f, "Back to the front");
+        while (Zombies().Length == 0) { Scenes.Play(0.02f); }
+        Input.Press(KeyCode.Mouse0);
+        Scenes.Play(0.5f);
+        Show("Rifle: button held 0.5 s");
+        Input.Release(KeyCode.Mouse0);
+
+        Scenes.Tap(KeyCode.Escape);
+        Show("Escape: paused, time scale " + Time.timeScale + ", pause menu " + Scenes.PauseMenu.activeSelf);
+        Input.Press(KeyCode.Mouse0);
+        Scenes.Play(1f);
+        Input.Release(KeyCode.Mouse0);
+        Show("Paused 1 s with the button held");
+        Scenes.PauseMenu.GetComponent<playGame>().ContinueGame();
+        Scenes.Play(0.02f);
+        Show("Continue");
+
+        while (SceneManager.activeSceneIndex == 1)
+        {
+            int health = Scenes.Actions.playerHealth;
+            Scenes.Play(0.02f);
+            if (SceneManager.activeSceneIndex == 1 && Scenes.Actions.playerHealth < health) { Show("Hit"); }
+        }
+        Scenes.Play(0.02f);
+        Show("Game over");
+        Scenes.Menu.PlayGame();
+        Scenes.Play(0.04f);
+        Show("Play again");
+        while (SceneManager.activeSceneIndex == 1) { Scenes.Play(0.02f); }
+        Scenes.Play(0.02f);
+        Show("Game over again");
+        Scenes.Menu.QuitGame();
+        Show("Quit asked: " + Application.quitRequested);
+    }
+
+    private static GameObject[] Zombies() => GameObject.scene.Where(o => o.GetComponent<TargetBehaviour>() != null).ToArray();
+
+    private static int Score() => int.Parse(Scenes.Text(Scenes.Stats.ScoreCounter).Replace("Score: ", ""));
+
+    private static void Walk(float horizontal, float vertical, float seconds, string step)
+    {
+        Input.SetAxis("Horizontal", horizontal);
+        Input.SetAxis("Vertical", vertical);
+        Scenes.Play(seconds);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 0);
+        Show(step);
+    }
+
+    private static void Look(string axis, float value, float seconds, string step)
+    {
+        Input.SetAxis(axis, value);
+        Scenes.Play(seconds);
+        Input.SetAxis(axis, 0);
+        Show(step);
+    }
+
+    /// <summary>
+    /// Clicks at whatever zombie stands ahead, reloads when the magazine is empty and refills at the
+    /// pistol shop when the reserve is out too, until done says so.
+    /// </summary>
+    private static void Fight(Func<bool> done)
+    {
+        while (!done())
+        {
+            if (Scenes.Stats.ReloadText.activeSelf && Scenes.Text(Scenes.Stats.AmmoCounter).EndsWith("/0"))
+            {
+                Walk(0, -1, 0.75f, "Out of ammo: into the pistol shop");
+                Scenes.Tap(KeyCode.F);
+                Walk(0, 1, 0.75f, "Refilled");
+            }
+            else if (Scenes.Stats.ReloadText.activeSelf) { Scenes.Tap(KeyCode.R); }
+            else if (Zombies().Length > 0) { Scenes.Tap(KeyCode.Mouse0); }
+            else { Scenes.Play(0.02f); }
+        }
+    }
+
+    private static void Show(string step)
+    {
+        if (SceneManager.activeSceneIndex != 1)
+        {
+            Console.WriteLine($"{step} | scene {SceneManager.activeSceneIndex}, cursor {Cursor.lockState}, visible {Cursor.visible}");
+            return;
+        }
+        ScoreAndZombies hud = Scenes.Stats;
+        string wave = hud.WaveCounter.activeSelf ? ", " + Scenes.Text(hud.WaveCounter) : "";
+        string reload = hud.ReloadText.activeSelf ? ", " + Scenes.Text(hud.ReloadText) : "";
+        string nearest = Zombies().Length > 0 ? $", nearest zombie at z {Zombies().Min(zombie => zombie.transform.position.z):F2}" : "";
+        string shop = hud.ShopText.activeSelf ? ", " + Scenes.Text(hud.ShopText) : "";
+        string overlays = string.Concat(new[] { Scenes.Overlays.Level1, Scenes.Overlays.Level2, Scenes.Overlays.Level3 }.Select(level => level.activeSelf ? "#" : "."));
+        Console.WriteLine($"{step} | {Scenes.Text(hud.ScoreCounter)}, {Scenes.Text(hud.ZombieCounter)}{wave}, {Scenes.Text(hud.AmmoCounter)}{reload}{shop}{nearest}"
+            + $" | health {Scenes.Actions.playerHealth}, overlays {overlays}, HUD {Scenes.Hud.activeSelf}, FOV {Scenes.Camera.fieldOfView:F1}"
+            + $", at {Scenes.Player.transform.position}, yaw {Signed(Scenes.Player.transform.eulerAngles.y)}, pitch {Signed(Scenes.CameraPivot.localRotation.eulerAngles.x)}");
+    }
+
+    private static string Signed(float degrees) => (degrees > 180 ? degrees - 360 : degrees).ToString("0;-0;0");
+    }
