@@ -25,7 +25,7 @@ public static class Program
         Walk(0, -1, 0.5f, "Walk back");
         Look("Mouse X", 1, 0.2f, "Turn right");
         Look("Mouse X", -1, 0.2f, "Turn back");
-        Look("Mouse Y", 1, 0.4f, "Look down past the limit");
+        Look("Mouse Y", 1, 0.4f, "Look up past the limit");
         Look("Mouse Y", -1, 0.36f, "Look level again");
         Scenes.Tap(KeyCode.Space);
         Show("Jump on the ground, velocity " + Scenes.Player.GetComponent<Rigidbody>().velocity);
@@ -42,7 +42,7 @@ public static class Program
         Scenes.Play(0.5f);
         Show("Stop aiming");
 
-        while (Zombies().Length == 0) { Scenes.Play(0.02f); }
+        while (Scenes.Zombies().Length == 0) { Scenes.Play(0.02f); }
         Scenes.Tap(KeyCode.Mouse0);
         Show("Pistol: one click at the zombie ahead");
         Input.Press(KeyCode.Mouse0);
@@ -71,7 +71,7 @@ public static class Program
         while (Scenes.Actions.playerHealth == 100) { Scenes.Play(0.02f); }
         float hitTime = Time.time;
         Show("A zombie reaches the player");
-        GameObject biter = Zombies().OrderBy(zombie => zombie.transform.position.z).First();
+        GameObject biter = Scenes.Zombies().OrderBy(zombie => zombie.transform.position.z).First();
         Fight(() => !GameObject.scene.Contains(biter));
         Show("It is shot down");
         Fight(() => Time.time >= hitTime + 5.4f);
@@ -80,9 +80,9 @@ public static class Program
         Show("6 s after the hit");
 
         Scenes.Tap(KeyCode.Tab);
-        while (Zombies().All(zombie => zombie.transform.position.z > 7)) { Scenes.Play(0.02f); }
+        while (Scenes.Zombies().All(zombie => zombie.transform.position.z > 7)) { Scenes.Play(0.02f); }
         Scenes.Tap(KeyCode.Mouse0);
-        Show("Throw a grenade, zombies at " + string.Join(", ", Zombies().Select(zombie => zombie.transform.position.z.ToString("F1"))));
+        Show("Throw a grenade, zombies at " + string.Join(", ", Scenes.Zombies().Select(zombie => zombie.transform.position.z.ToString("F1"))));
         Scenes.Play(2f);
         Show("2 s: explosion, " + GameObject.scene.Count(o => o.name == "Explosion(Clone)") + " in the scene");
         Scenes.Play(0.5f);
@@ -99,7 +99,7 @@ public static class Program
         Scenes.Tap(KeyCode.F);
         Show("F: buy the rifle");
         Walk(0, 1, 1.75f, "Back to the front");
-        while (Zombies().Length == 0) { Scenes.Play(0.02f); }
+        while (Scenes.Zombies().Length == 0) { Scenes.Play(0.02f); }
         Input.Press(KeyCode.Mouse0);
         Scenes.Play(0.5f);
         Show("Rifle: button held 0.5 s");
@@ -132,8 +132,6 @@ public static class Program
         Scenes.Menu.QuitGame();
         Show("Quit asked: " + Application.quitRequested);
     }
-
-    private static GameObject[] Zombies() => GameObject.scene.Where(o => o.GetComponent<TargetBehaviour>() != null).ToArray();
 
     private static int Score() => int.Parse(Scenes.Text(Scenes.Stats.ScoreCounter).Replace("Score: ", ""));
 
@@ -170,7 +168,7 @@ public static class Program
                 Walk(0, 1, 0.75f, "Refilled");
             }
             else if (Scenes.Stats.ReloadText.activeSelf) { Scenes.Tap(KeyCode.R); }
-            else if (Zombies().Length > 0) { Scenes.Tap(KeyCode.Mouse0); }
+            else if (Scenes.Zombies().Length > 0) { Scenes.Tap(KeyCode.Mouse0); }
             else { Scenes.Play(0.02f); }
         }
     }
@@ -185,11 +183,10 @@ public static class Program
         ScoreAndZombies hud = Scenes.Stats;
         string wave = hud.WaveCounter.activeSelf ? ", " + Scenes.Text(hud.WaveCounter) : "";
         string reload = hud.ReloadText.activeSelf ? ", " + Scenes.Text(hud.ReloadText) : "";
-        string nearest = Zombies().Length > 0 ? $", nearest zombie at z {Zombies().Min(zombie => zombie.transform.position.z):F2}" : "";
+        string nearest = Scenes.Zombies().Length > 0 ? $", nearest zombie at z {Scenes.Zombies().Min(zombie => zombie.transform.position.z):F2}" : "";
         string shop = hud.ShopText.activeSelf ? ", " + Scenes.Text(hud.ShopText) : "";
-        string overlays = string.Concat(new[] { Scenes.Overlays.Level1, Scenes.Overlays.Level2, Scenes.Overlays.Level3 }.Select(level => level.activeSelf ? "#" : "."));
         Console.WriteLine($"{step} | {Scenes.Text(hud.ScoreCounter)}, {Scenes.Text(hud.ZombieCounter)}{wave}, {Scenes.Text(hud.AmmoCounter)}{reload}{shop}{nearest}"
-            + $" | health {Scenes.Actions.playerHealth}, overlays {overlays}, HUD {Scenes.Hud.activeSelf}, FOV {Scenes.Camera.fieldOfView:F1}"
+            + $" | health {Scenes.Actions.playerHealth}, overlays {Scenes.OverlaysShown()}, HUD {Scenes.Hud.activeSelf}, FOV {Scenes.Camera.fieldOfView:F1}"
             + $", at {Scenes.Player.transform.position}, yaw {Signed(Scenes.Player.transform.eulerAngles.y)}, pitch {Signed(Scenes.CameraPivot.localRotation.eulerAngles.x)}");
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -58,6 +59,13 @@ public static class Scenes
     }
 
     public static string Text(GameObject textObject) => textObject.GetComponent<TextMeshProUGUI>().text;
+
+    public static GameObject[] Zombies() => GameObject.scene.Where(o => o.GetComponent<TargetBehaviour>() != null).ToArray();
+
+    /// <summary>
+    /// The damage overlays, # where shown: "#.." is the first level alone.
+    /// </summary>
+    public static string OverlaysShown() => string.Concat(new[] { Overlays.Level1, Overlays.Level2, Overlays.Level3 }.Select(level => level.activeSelf ? "#" : "."));
 
     private static void BuildGame()
     {
