@@ -30,12 +30,14 @@ namespace UnityEngine
 
     public enum ForceMode { Impulse }
 
+    /// <summary>
+    /// Mass 1, so an impulse adds itself to the velocity; nothing moves the body by its velocity.
+    /// </summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
 
-        public void AddForce(Vector3 force, ForceMode mode) { velocity = velocity + force * (1f / mass); }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity = velocity + force; }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
     }
@@ -89,9 +91,10 @@ namespace UnityEngine
             bool found = false;
             foreach (BoxCollider box in Boxes())
             {
-                if ((layerMask & (1 << box.gameObject.layer)) != 0 && Distance(box, origin, direction.normalized) <= nearest)
+                float? distance = Distance(box, origin, direction.normalized);
+                if ((layerMask & (1 << box.gameObject.layer)) != 0 && distance <= nearest)
                 {
-                    nearest = Distance(box, origin, direction.normalized).Value;
+                    nearest = distance.Value;
                     hitInfo.transform = box.transform;
                     found = true;
                 }
