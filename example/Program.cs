@@ -19,22 +19,22 @@ public static class Program
         Scenes.Play(0.04f);
         Show("Play");
 
-        Walk(0, 1, 0.5f, "Walk forward 0.5 s");
-        Walk(1, 1, 0.5f, "Walk diagonally 0.5 s");
-        Walk(-1, -1, 0.5f, "Walk diagonally back");
-        Walk(0, -1, 0.5f, "Walk back");
-        Look("Mouse X", 1, 0.2f, "Turn right");
-        Look("Mouse X", -1, 0.2f, "Turn back");
-        Look("Mouse Y", 1, 0.4f, "Look up past the limit");
-        Look("Mouse Y", -1, 0.36f, "Look level again");
+        Steer(0.5f, "Walk forward 0.5 s", ("Vertical", 1));
+        Steer(0.5f, "Walk diagonally 0.5 s", ("Horizontal", 1), ("Vertical", 1));
+        Steer(0.5f, "Walk diagonally back", ("Horizontal", -1), ("Vertical", -1));
+        Steer(0.5f, "Walk back", ("Vertical", -1));
+        Steer(0.2f, "Turn right", ("Mouse X", 1));
+        Steer(0.2f, "Turn back", ("Mouse X", -1));
+        Steer(0.4f, "Look up past the limit", ("Mouse Y", 1));
+        Steer(0.36f, "Look level again", ("Mouse Y", -1));
         Scenes.Tap(KeyCode.Space);
         Show("Jump on the ground, velocity " + Scenes.Player.GetComponent<Rigidbody>().velocity);
         Input.Press(KeyCode.LeftControl);
         Input.Press(KeyCode.W);
-        Walk(0, 1, 0.5f, "Sprint (Ctrl+W) 0.5 s");
+        Steer(0.5f, "Sprint (Ctrl+W) 0.5 s", ("Vertical", 1));
         Input.Release(KeyCode.LeftControl);
         Input.Release(KeyCode.W);
-        Walk(0, -1, 1f, "Walk back 1 s");
+        Steer(1f, "Walk back 1 s", ("Vertical", -1));
         Input.Press(KeyCode.Mouse1);
         Scenes.Play(0.5f);
         Show("Aim 0.5 s");
@@ -45,10 +45,7 @@ public static class Program
         while (Scenes.Zombies().Length == 0) { Scenes.Play(0.02f); }
         Scenes.Tap(KeyCode.Mouse0);
         Show("Pistol: one click at the zombie ahead");
-        Input.Press(KeyCode.Mouse0);
-        Scenes.Play(0.3f);
-        Input.Release(KeyCode.Mouse0);
-        Scenes.Play(0.02f);
+        Scenes.Hold(KeyCode.Mouse0, 0.3f);
         Show("Pistol: button held 0.3 s, one shot");
         Scenes.Tap(KeyCode.R);
         Show("Reload");
@@ -60,13 +57,13 @@ public static class Program
         Fight(() => enemyTracker.wave == 2);
         Show("Wave 1 cleared");
 
-        Walk(0, -1, 0.75f, "Into the pistol shop");
+        Steer(0.75f, "Into the pistol shop", ("Vertical", -1));
         Scenes.Tap(KeyCode.F);
         Show("F: refill the pistol");
-        Walk(0, -1, 1f, "Into the rifle shop");
+        Steer(1f, "Into the rifle shop", ("Vertical", -1));
         Scenes.Tap(KeyCode.F);
         Show("F: buy the rifle");
-        Walk(0, 1, 1.75f, "Out of the shops");
+        Steer(1.75f, "Out of the shops", ("Vertical", 1));
 
         while (Scenes.Actions.playerHealth == 100) { Scenes.Play(0.02f); }
         float hitTime = Time.time;
@@ -95,21 +92,17 @@ public static class Program
             Fight(() => enemyTracker.wave > wave || Score() >= 3000);
             Show("Fighting");
         }
-        Walk(0, -1, 1.75f, "Into the rifle shop");
+        Steer(1.75f, "Into the rifle shop", ("Vertical", -1));
         Scenes.Tap(KeyCode.F);
         Show("F: buy the rifle");
-        Walk(0, 1, 1.75f, "Back to the front");
+        Steer(1.75f, "Back to the front", ("Vertical", 1));
         while (Scenes.Zombies().Length == 0) { Scenes.Play(0.02f); }
-        Input.Press(KeyCode.Mouse0);
-        Scenes.Play(0.5f);
+        Scenes.Hold(KeyCode.Mouse0, 0.5f);
         Show("Rifle: button held 0.5 s");
-        Input.Release(KeyCode.Mouse0);
 
         Scenes.Tap(KeyCode.Escape);
         Show("Escape: paused, time scale " + Time.timeScale + ", pause menu " + Scenes.PauseMenu.activeSelf);
-        Input.Press(KeyCode.Mouse0);
-        Scenes.Play(1f);
-        Input.Release(KeyCode.Mouse0);
+        Scenes.Hold(KeyCode.Mouse0, 1f);
         Show("Paused 1 s with the button held");
         Scenes.PauseMenu.GetComponent<playGame>().ContinueGame();
         Scenes.Play(0.02f);
@@ -135,21 +128,14 @@ public static class Program
 
     private static int Score() => int.Parse(Scenes.Text(Scenes.Stats.ScoreCounter).Replace("Score: ", ""));
 
-    private static void Walk(float horizontal, float vertical, float seconds, string step)
+    /// <summary>
+    /// Holds the axes at the given values for a time, then lets go and shows the step.
+    /// </summary>
+    private static void Steer(float seconds, string step, params (string axis, float value)[] axes)
     {
-        Input.SetAxis("Horizontal", horizontal);
-        Input.SetAxis("Vertical", vertical);
+        foreach ((string axis, float value) in axes) { Input.SetAxis(axis, value); }
         Scenes.Play(seconds);
-        Input.SetAxis("Horizontal", 0);
-        Input.SetAxis("Vertical", 0);
-        Show(step);
-    }
-
-    private static void Look(string axis, float value, float seconds, string step)
-    {
-        Input.SetAxis(axis, value);
-        Scenes.Play(seconds);
-        Input.SetAxis(axis, 0);
+        foreach ((string axis, float value) in axes) { Input.SetAxis(axis, 0); }
         Show(step);
     }
 
@@ -163,9 +149,9 @@ public static class Program
         {
             if (Scenes.Stats.ReloadText.activeSelf && Scenes.Text(Scenes.Stats.AmmoCounter).EndsWith("/0"))
             {
-                Walk(0, -1, 0.75f, "Out of ammo: into the pistol shop");
+                Steer(0.75f, "Out of ammo: into the pistol shop", ("Vertical", -1));
                 Scenes.Tap(KeyCode.F);
-                Walk(0, 1, 0.75f, "Refilled");
+                Steer(0.75f, "Refilled", ("Vertical", 1));
             }
             else if (Scenes.Stats.ReloadText.activeSelf) { Scenes.Tap(KeyCode.R); }
             else if (Scenes.Zombies().Length > 0) { Scenes.Tap(KeyCode.Mouse0); }
@@ -191,4 +177,4 @@ public static class Program
     }
 
     private static string Signed(float degrees) => (degrees > 180 ? degrees - 360 : degrees).ToString("0;-0;0");
-    }
+}

@@ -58,6 +58,17 @@ public static class Scenes
         Play(0.02f);
     }
 
+    /// <summary>
+    /// Holds a key down for the given time, then releases it for one frame.
+    /// </summary>
+    public static void Hold(KeyCode key, float seconds)
+    {
+        Input.Press(key);
+        Play(seconds);
+        Input.Release(key);
+        Play(0.02f);
+    }
+
     public static string Text(GameObject textObject) => textObject.GetComponent<TextMeshProUGUI>().text;
 
     public static GameObject[] Zombies() => GameObject.scene.Where(o => o.GetComponent<TargetBehaviour>() != null).ToArray();

@@ -56,14 +56,6 @@ public class GameTests
         for (int shot = 0; shot < times; shot++) { Scenes.Tap(KeyCode.Mouse0); }
     }
 
-    private static void Hold(KeyCode key, float seconds)
-    {
-        Input.Press(key);
-        Scenes.Play(seconds);
-        Input.Release(key);
-        Scenes.Play(0.02f);
-    }
-
     private static void EnterShop(GameObject shop, int score)
     {
         Scenes.Player.transform.position = new Vector3(0, 1, 0);
@@ -181,9 +173,9 @@ public class GameTests
     public void HeldPistolFiresOnceAndReArmsOnRelease()
     {
         NewGame();
-        Hold(KeyCode.Mouse0, 0.5f);
+        Scenes.Hold(KeyCode.Mouse0, 0.5f);
         Assert.Equal("Bullets: 7/32", Ammo);
-        Hold(KeyCode.Mouse0, 0.5f);
+        Scenes.Hold(KeyCode.Mouse0, 0.5f);
         Assert.Equal("Bullets: 6/32", Ammo);
     }
 
@@ -194,7 +186,7 @@ public class GameTests
         EnterShop(Scenes.RifleShop, 3000);
         Scenes.Tap(KeyCode.F);
         Assert.Equal(("Bullets: 30/240", true), (Ammo, Scenes.Actions.Rifle.activeSelf));
-        Hold(KeyCode.Mouse0, 0.5f);
+        Scenes.Hold(KeyCode.Mouse0, 0.5f);
         Assert.Equal("Bullets: 25/240", Ammo);
     }
 
@@ -292,7 +284,7 @@ public class GameTests
         Scenes.Tap(KeyCode.Escape);
         Assert.Equal((CursorLockMode.None, true, false, true, 0f), (Cursor.lockState, Cursor.visible, Scenes.Hud.activeSelf, Scenes.PauseMenu.activeSelf, Time.timeScale));
         Vector3 position = zombie.transform.position;
-        Hold(KeyCode.Mouse0, 0.5f);
+        Scenes.Hold(KeyCode.Mouse0, 0.5f);
         Assert.Equal(("Bullets: 8/32", position), (Ammo, zombie.transform.position));
         Scenes.PauseMenu.GetComponent<playGame>().ContinueGame();
         Assert.Equal((CursorLockMode.Locked, false, true, false, 1f), (Cursor.lockState, Cursor.visible, Scenes.Hud.activeSelf, Scenes.PauseMenu.activeSelf, Time.timeScale));
