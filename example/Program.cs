@@ -169,7 +169,8 @@ public static class Program
         ScoreAndZombies hud = Scenes.Stats;
         string wave = hud.WaveCounter.activeSelf ? ", " + Scenes.Text(hud.WaveCounter) : "";
         string reload = hud.ReloadText.activeSelf ? ", " + Scenes.Text(hud.ReloadText) : "";
-        string nearest = Scenes.Zombies().Length > 0 ? $", nearest zombie at z {Scenes.Zombies().Min(zombie => zombie.transform.position.z):F2}" : "";
+        GameObject[] zombies = Scenes.Zombies();
+        string nearest = zombies.Length > 0 ? $", nearest zombie at z {zombies.Min(zombie => zombie.transform.position.z):F2}" : "";
         string shop = hud.ShopText.activeSelf ? ", " + Scenes.Text(hud.ShopText) : "";
         Console.WriteLine($"{step} | {Scenes.Text(hud.ScoreCounter)}, {Scenes.Text(hud.ZombieCounter)}{wave}, {Scenes.Text(hud.AmmoCounter)}{reload}{shop}{nearest}"
             + $" | health {Scenes.Actions.playerHealth}, overlays {Scenes.OverlaysShown()}, HUD {Scenes.Hud.activeSelf}, FOV {Scenes.Camera.fieldOfView:F1}"

@@ -24,7 +24,7 @@ namespace UnityEngine
         {
             float frameDeltaTime = seconds * Time.timeScale;
             Time.scaledTime += frameDeltaTime;
-            Send("Start");
+            StartPending();
             for (fixedTimeLeft += frameDeltaTime; fixedTimeLeft >= fixedDeltaTime - 1e-6; fixedTimeLeft -= fixedDeltaTime)
             {
                 Time.deltaTime = fixedDeltaTime;
@@ -32,7 +32,7 @@ namespace UnityEngine
                 Physics.Contacts();
             }
             Time.deltaTime = frameDeltaTime;
-            Send("Start");
+            StartPending();
             Send("Update");
             foreach (var coroutine in coroutines.ToArray())
             {
@@ -65,24 +65,25 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Enabled components of active objects in the running scene.
+        /// Components of active objects in the running scene, behaviours only where enabled.
         /// </summary>
-        internal static IEnumerable<T> Active<T>() where T : Behaviour
+        internal static IEnumerable<T> Active<T>() where T : Component
         {
             return GameObject.scene.ToArray().SelectMany(gameObject => gameObject.components.OfType<T>().ToArray())
-                .Where(component => component.enabled && component.gameObject.activeInHierarchy);
+                .Where(component => (!(component is Behaviour behaviour) || behaviour.enabled) && component.gameObject.activeInHierarchy);
         }
 
         private static void Send(string message)
         {
-            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>())
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>()) { behaviour.Send(message); }
+        }
+
+        private static void StartPending()
+        {
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(behaviour => !behaviour.started))
             {
-                if (message != "Start") { behaviour.Send(message); }
-                else if (!behaviour.started)
-                {
-                    behaviour.started = true;
-                    behaviour.Send(message);
-                }
+                behaviour.started = true;
+                behaviour.Send("Start");
             }
         }
     }

@@ -89,9 +89,10 @@ namespace UnityEngine
             hitInfo = default;
             float nearest = maxDistance;
             bool found = false;
-            foreach (BoxCollider box in Boxes())
+            direction = direction.normalized;
+            foreach (BoxCollider box in Engine.Active<BoxCollider>())
             {
-                float? distance = Distance(box, origin, direction.normalized);
+                float? distance = Distance(box, origin, direction);
                 if ((layerMask & (1 << box.gameObject.layer)) != 0 && distance <= nearest)
                 {
                     nearest = distance.Value;
@@ -122,19 +123,13 @@ namespace UnityEngine
             return inside || near > far ? null : near;
         }
 
-        private static IEnumerable<BoxCollider> Boxes()
-        {
-            return GameObject.scene.ToArray().SelectMany(gameObject => gameObject.components.OfType<BoxCollider>())
-                .Where(box => box.gameObject.activeInHierarchy);
-        }
-
         /// <summary>
         /// One contact step: Enter where two boxes begin to overlap, Stay while they go on (not for
         /// triggers), and Exit where a trigger overlap ends.
         /// </summary>
         internal static void Contacts()
         {
-            BoxCollider[] boxes = Boxes().ToArray();
+            BoxCollider[] boxes = Engine.Active<BoxCollider>().ToArray();
             HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Length; i++)
             {
