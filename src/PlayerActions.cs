@@ -307,7 +307,7 @@ public class PlayerActions : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.Mouse0)) { shootWeapon(); }
         // Pistol only: releasing the button re-arms it.
-        if (Input.GetKeyUp(KeyCode.Mouse0) && currentMain == 1) { shootTimeout = false; }
+        if (Input.GetKeyUp(KeyCode.Mouse0) && !instantiateShooting && currentMain == 1) { shootTimeout = false; }
 
         if (Input.GetKeyDown(KeyCode.Tab)) { switchWeapon(); }
 

@@ -245,7 +245,7 @@ public class GameTests
         NewGame();
         GameObject near = Zombie(5, 300), far = Zombie(12, 300);
         Scenes.Tap(KeyCode.Tab);
-        Fire(1);
+        Fire(2);
         Assert.Equal(("Grenades: 1/4", false), (Ammo, Scenes.Actions.Grenade.activeSelf));
         GameObject thrown = GameObject.scene.Single(o => o.name == "Thrown Grenade(Clone)");
         Assert.Equal(Scenes.ShootPoint.position, thrown.transform.position);
