@@ -18,8 +18,8 @@ public class TargetBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Each hit scores 10. The agent is off for the knock-up and back on only if ground is within 1
-    /// unit.
+    /// Each hit scores 10. The agent is off for the knock-up and back on once ground is within 1
+    /// unit: at once, or in Update after landing.
     /// </summary>
     public void OnHit(int damage)
     {
@@ -35,8 +35,9 @@ public class TargetBehaviour : MonoBehaviour
     }
     void Update()
     {
+        if (!GetComponent<NavMeshAgent>().enabled) { GetComponent<NavMeshAgent>().enabled = Physics.Raycast(transform.position, -Vector3.up, 1f); }
         // Re-targets every frame so the zombie follows a moving goal.
-        GetComponent<NavMeshAgent>().destination = goal.position;
+        if (GetComponent<NavMeshAgent>().enabled) { GetComponent<NavMeshAgent>().destination = goal.position; }
     }
     public void altZombie()
     {

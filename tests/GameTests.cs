@@ -382,13 +382,17 @@ public class GameTests
     }
 
     [Fact]
-    public void KnockedUpZombieWithNoGroundBelowStopsWalking()
+    public void ZombieHitInTheAirWalksAgainOnceItLands()
     {
         NewGame();
         GameObject zombie = Zombie(10);
         zombie.transform.position = new Vector3(0, 3, 10);
         zombie.GetComponent<TargetBehaviour>().OnHit(20);
-        Assert.False(zombie.GetComponent<NavMeshAgent>().enabled);
+        Scenes.Play(0.1f);
+        Assert.Equal((false, 10f), (zombie.GetComponent<NavMeshAgent>().enabled, zombie.transform.position.z));
+        zombie.transform.position = new Vector3(0, 1, 10);
+        Scenes.Play(0.1f);
+        Assert.True(zombie.transform.position.z < 10f);
     }
 
     [Fact]
