@@ -74,8 +74,8 @@ public class PlayerMovement : MonoBehaviour
 
         float desiredFOV;
 
-        // Sprint needs Ctrl and W without aiming; aiming wins otherwise. Walk and Look use these
-        // speeds on the next physics steps.
+        // Sprint needs Ctrl and W without aiming; aiming wins otherwise. Look below uses these
+        // speeds at once, Walk on the next physics steps.
         if (Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.W) && !Input.GetKey(KeyCode.Mouse1))
         {
             moveSpeed = 8f;
@@ -99,12 +99,13 @@ public class PlayerMovement : MonoBehaviour
 
         // Eases FOV toward the target each frame; a higher speedFOV gets there sooner.
         cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, desiredFOV, Time.deltaTime * speedFOV);
+        // The mouse axes are this frame's movement, so they are read once a frame.
+        Look();
     }
 
     void FixedUpdate()
     {
 
         Walk();
-        Look();
     }
 }

@@ -103,6 +103,8 @@ public class GameTests
         Assert.Equal(100f, Scenes.Player.transform.eulerAngles.y, 1);
         Assert.Equal(270f, Scenes.CameraPivot.localRotation.eulerAngles.x, 1);
         Assert.Equal(1f, Scenes.Camera.transform.forward.y, 3);
+        Engine.Frame(0.01f);
+        Assert.Equal(102.5f, Scenes.Player.transform.eulerAngles.y, 1);
 
         Input.ResetInputAxes();
         Input.Press(KeyCode.LeftControl);
