@@ -26,6 +26,7 @@ public class PlayerActions : MonoBehaviour
     public int playerMaxHealth = 100;
     public int playerHealth = 100;
     private bool healable = true;
+    private int hitCount;
     private bool shootTimeout;
     private bool pausable = true;
     /// <summary>
@@ -131,6 +132,8 @@ public class PlayerActions : MonoBehaviour
     IEnumerator takeDamage(float waitTime)
     {
         healable = false;
+        hitCount = hitCount + 1;
+        int hit = hitCount;
         playerHealth = playerHealth - 40;
         if (playerHealth <= 0)
         {
@@ -140,11 +143,11 @@ public class PlayerActions : MonoBehaviour
         else
         {
             // Another hit can land after 1 second. Regeneration resumes after waitTime in total, 5
-            // seconds from OnCollisionStay.
+            // seconds from OnCollisionStay, unless a later hit has come since.
             yield return new WaitForSeconds(1.0f);
             enemyHitableCheck = false;
             yield return new WaitForSeconds(waitTime - 1.0f);
-            healable = true;
+            if (hit == hitCount) { healable = true; }
         }
     }
 
