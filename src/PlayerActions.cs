@@ -18,7 +18,7 @@ public class PlayerActions : MonoBehaviour
     /// <summary>
     /// Last thrown grenade, destroyed by WaitAndPrint after the throw timeout.
     /// </summary>
-    private GameObject gangshit;
+    private GameObject thrownGrenade;
     public GameObject raycastFlash;
     public int raycastDamage = 20;
     private bool enemyHitableCheck;
@@ -93,7 +93,7 @@ public class PlayerActions : MonoBehaviour
         yield return new WaitForSeconds(waitTime);
         // The grenade reappears only if that slot is still selected and one is left.
         if (instantiateShooting == true && GrenadeAmmo != 0) { Grenade.SetActive(true); }
-        Destroy(gangshit);
+        Destroy(thrownGrenade);
         shootTimeout = false;
     }
 
@@ -178,9 +178,8 @@ public class PlayerActions : MonoBehaviour
                     shootTimeout = true;
                     GrenadeAmmo = GrenadeAmmo - 1;
                     Grenade.SetActive(false);
-                    GameObject thrown = GameObject.Instantiate(bulletPrefab, shootPoint.position, shootPoint.rotation);
-                    gangshit = thrown;
-                    Rigidbody rigidbody = thrown.GetComponent<Rigidbody>();
+                    thrownGrenade = GameObject.Instantiate(bulletPrefab, shootPoint.position, shootPoint.rotation);
+                    Rigidbody rigidbody = thrownGrenade.GetComponent<Rigidbody>();
                     rigidbody.AddForce(rigidbody.transform.forward * bulletSpeed, ForceMode.Impulse);
                     coroutine = WaitAndPrint(2.5f);
                     StartCoroutine(coroutine);
