@@ -194,11 +194,11 @@ public class PlayerActions : MonoBehaviour
                     {
                         shootTimeout = true;
                         PistolAmmo = PistolAmmo - 1;
-                        LayerMask wolf = LayerMask.GetMask("Target");
+                        LayerMask targetMask = LayerMask.GetMask("Target");
                         coroutine = raycastFlashWait(0.1f);
                         StartCoroutine(coroutine);
                         // Hits only the Target layer, with unlimited range from the camera.
-                        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out RaycastHit raycastHit, Mathf.Infinity, wolf))
+                        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out RaycastHit raycastHit, Mathf.Infinity, targetMask))
                         {
                             raycastHit.transform.gameObject.GetComponent<TargetBehaviour>().OnHit(raycastDamage);
                         }
@@ -210,10 +210,10 @@ public class PlayerActions : MonoBehaviour
                     {
                         shootTimeout = true;
                         PistolAmmo = PistolAmmo - 1;
-                        LayerMask wolf = LayerMask.GetMask("Target");
+                        LayerMask targetMask = LayerMask.GetMask("Target");
                         coroutine = shootTimeoutTimer(0.1f);
                         StartCoroutine(coroutine);
-                        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out RaycastHit raycastHit, Mathf.Infinity, wolf))
+                        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out RaycastHit raycastHit, Mathf.Infinity, targetMask))
                         {
                             raycastHit.transform.gameObject.GetComponent<TargetBehaviour>().OnHit(raycastDamage);
                         }
