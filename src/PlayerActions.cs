@@ -16,7 +16,7 @@ public class PlayerActions : MonoBehaviour
     private bool instantiateShooting = true;
     private float bulletSpeed = 10f;
     /// <summary>
-    /// Last thrown grenade, destroyed by WaitAndPrint after the throw timeout.
+    /// Last thrown grenade, destroyed by throwTimeoutTimer after the throw timeout.
     /// </summary>
     private GameObject thrownGrenade;
     public GameObject raycastFlash;
@@ -88,7 +88,7 @@ public class PlayerActions : MonoBehaviour
     /// <summary>
     /// Ends a throw: re-shows the grenade, destroys the thrown one and lifts the timeout.
     /// </summary>
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator throwTimeoutTimer(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         // The grenade reappears only if that slot is still selected and one is left.
@@ -181,7 +181,7 @@ public class PlayerActions : MonoBehaviour
                     thrownGrenade = GameObject.Instantiate(bulletPrefab, shootPoint.position, shootPoint.rotation);
                     Rigidbody rigidbody = thrownGrenade.GetComponent<Rigidbody>();
                     rigidbody.AddForce(rigidbody.transform.forward * bulletSpeed, ForceMode.Impulse);
-                    coroutine = WaitAndPrint(2.5f);
+                    coroutine = throwTimeoutTimer(2.5f);
                     StartCoroutine(coroutine);
                 }
                 guiStats.GetComponent<ScoreAndZombies>().updateAmmo(0, GrenadeAmmo, PistolTotalAmmo);
