@@ -3,7 +3,7 @@ using UnityEngine;
 public class ExplosionBehaviour : MonoBehaviour
 {
     LayerMask targetMask = 6;
-    private int bulletDamage1 = 300;
+    private int explosionDamage = 300;
     /// <summary>
     /// Deals 300 to anything on layer 6 touching the blast.
     /// </summary>
@@ -11,7 +11,7 @@ public class ExplosionBehaviour : MonoBehaviour
     {
         if (collision.gameObject.layer == 6)
         {
-            collision.gameObject.GetComponent<TargetBehaviour>().OnHit(bulletDamage1);
+            collision.gameObject.GetComponent<TargetBehaviour>().OnHit(explosionDamage);
         }
     }
 }
