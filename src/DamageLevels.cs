@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// DamageLevels: Overlays only switch on as health drops. All three clear together only when health
-/// is exactly 100.
+/// Overlays only switch on as health drops. All three clear together only when health is exactly
+/// 100.
 /// </summary>
 public class DamageLevels : MonoBehaviour
 {
