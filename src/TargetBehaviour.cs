@@ -24,14 +24,13 @@ public class TargetBehaviour : MonoBehaviour
     public void OnHit(int damage)
     {
         guiStats.GetComponent<ScoreAndZombies>().updateScore(10);
-        GameObject zombie = targetObject;
-        Rigidbody rigidbody = zombie.GetComponent<Rigidbody>();
+        Rigidbody rigidbody = targetObject.GetComponent<Rigidbody>();
         rigidbody.GetComponent<NavMeshAgent>().enabled  = false;
         rigidbody.AddForce(transform.up * 5f, ForceMode.Impulse);
         if(Physics.Raycast(transform.position, -Vector3.up, 1f)){ rigidbody.GetComponent<NavMeshAgent>().enabled = true; }
         hp = hp - damage;
         // At zero or below the kill is reported and the zombie destroyed.
-        if(hp == 0 || hp < 0) { enemyTracker.GetComponent<enemyTracker>().enemyKillReciever(); Destroy(zombie); }
+        if(hp == 0 || hp < 0) { enemyTracker.GetComponent<enemyTracker>().enemyKillReciever(); Destroy(targetObject); }
     }
     void Update()
     {
